@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public partial class ButtonPorta : MonoBehaviour
+{
+    /// <summary>
+    /// Runs once and keeps nothing, because the local AudioSource is dropped when Start returns.
+    /// </summary>
+    void Start()
+    {
+        AudioSource audio=GetComponent<AudioSource>();
+    }
+
+    private void OnTriggerEnter(Collider other)
+    {
+        if (other.gameObject.CompareTag("Player"))
+        {
+            AudioSource audio = GetComponent<AudioSource>();
+            // Only the player's second entry schedules this object to switch off after 7 seconds.
+            // Every entry plays the sound.
+            if (i==1)
+            {
+                audio.Play();
+                Invoke("metodo", 7f);
+            }
+            i = i + 1;
+            audio.Play();
+
+        }
+    }
+    /// <summary>
+    /// Called by name through Invoke, so renaming it means changing the string too.
+    /// </summary>
+    void metodo()
+    {
+        this.gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,127 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public partial class Sequenza : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+
+        // Needs a PlayerController on this same object, because Audiono disables it.
+        scripting = GetComponent<PlayerController>();
+    }
+
+    /// <summary>
+    /// Called by name through Invoke.
+    /// </summary>
+    void Cambio()
+    {
+        SceneManager.LoadScene("livello2");
+    }
+
+    void Audiono()
+    {
+        // Freezes the player while the restart is pending.
+        scripting.enabled = false;
+        // The 5-second delay lets the error sound play before the scene reloads.
+        Invoke("Cambio", 5f);
+    }
+
+    void Update()
+    {
+
+        // Two mistakes end the attempt, and this check repeats every frame while errori stays 2.
+        if (errori == 2)
+        {
+            Invoke("Audiono", 0f);
+        }
+    }
+
+    private void OnTriggerEnter(Collider other)
+    {
+
+        // Touching the door button enables the sequence buttons. i counts these activations.
+        if (other.gameObject.CompareTag("porta") && Pulsante == false) //se il player tocca il pulsante della porta...
+        {
+            Pulsante = true; //pulsante diventa true, quindi si aprono le porte
+            i++;
+
+        }
+
+        if (other.gameObject.CompareTag("pulsante1") && Pulsante==true) //se il player pigia il primo pulsante della sequenza del livello...
+        {
+            // sequenza counts correct presses in order, so button 1 is accepted only at 0.
+            if (sequenza == 0)
+            {
+                sequenza=sequenza + 1;
+               
+            }
+            else
+            {
+                // A wrong press plays the sound, adds a mistake and restarts the sequence from
+                // button 1.
+                AudioSource audio = GetComponent<AudioSource>();
+                audio.Play();
+                errori = errori + 1;
+                sequenza = 0;
+                // Only before the second activation does a mistake require touching the door
+                // button again.
+                if (i<2)
+                {
+                    Pulsante = false;
+                }
+            }
+        }
+
+        if (other.gameObject.CompareTag("pulsante2") && Pulsante == true) //se il player pigia il secondo pulsante della sequenza del livello...
+        {
+            if (sequenza == 1)
+            {
+                sequenza = sequenza + 1;
+               
+            }
+            else
+            {
+                AudioSource audio = GetComponent<AudioSource>();
+                audio.Play();
+                errori = errori + 1;
+                sequenza = 0;
+                if (i < 2)
+                {
+                    Pulsante = false;
+                }
+            }
+        }
+        if (other.gameObject.CompareTag("pulsante3") && Pulsante == true) //se il player pigia il terzo pulsante della sequenza del livello...
+        {
+            if (sequenza == 2)
+            {
+                sequenza = sequenza + 1;
+                
+            }
+            else
+            {
+                AudioSource audio = GetComponent<AudioSource>();
+                audio.Play();
+                errori = errori + 1;
+                sequenza = 0;
+                if (i < 2)
+                {
+                    Pulsante = false;
+                }
+            }
+        }
+    }
+    void OnTriggerStay(Collider other)
+    {
+
+        // Runs every physics step while the player stays in the trigger after all three presses.
+        if (sequenza == 3 && other.gameObject.CompareTag("portatrigger"))
+        {
+            // Pushes the door along the player's negative right axis, so the push follows the
+            // player's facing.
+            other.GetComponentInParent<Rigidbody>().AddForce(transform.right * -150000f); //se la sequenza è completa, si apre la porta
+        }
+
+    }
+}
