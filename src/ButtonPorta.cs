@@ -2,6 +2,7 @@ using UnityEngine;
 
 public partial class ButtonPorta : MonoBehaviour
 {
+    int i;
     /// <summary>
     /// Runs once and keeps nothing, because the local AudioSource is dropped when Start returns.
     /// </summary>

@@ -3,6 +3,11 @@ using UnityEngine.SceneManagement;
 
 public partial class sequenzal2 : MonoBehaviour
 {
+    PlayerController scripting;
+    int errori;
+    bool Pulsante;
+    int i;
+    int sequenza;
     // Start is called before the first frame update
     void Start()
     {
