@@ -9,7 +9,7 @@ namespace UnityEngine
         public string name;
         public string tag = "Untagged";
         public int layer;
-        public bool activeSelf = true;
+        public bool activeSelf { get; private set; } = true;
         public readonly Transform transform;
         internal readonly List<Component> components = new List<Component>();
 
