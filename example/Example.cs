@@ -51,11 +51,11 @@ void Build()
     }
     else
     {
-        Box(Make("Ground", "Untagged", 0, -0.5f, 0), false, 40, 1, 40).gameObject.layer = 8;
+        Box(Make("Ground", "Untagged", 0, -0.5f, 0), false, 40, 1, 40).layer = 8;
         GameObject camera = Make("Main Camera", "MainCamera", 0, 5, -8);
         camera.AddComponent<Camera>();
         camera.AddComponent<exit>();
-        player = Box(Make("Player", "Player", 0, 1, 0), false).gameObject;
+        player = Box(Make("Player", "Player", 0, 1, 0), false);
         player.AddComponent<Rigidbody>();
         player.AddComponent<AudioSource>();
         PlayerController controller = player.AddComponent<PlayerController>();
@@ -68,12 +68,12 @@ void Build()
             player.AddComponent<sequenzal2>();
         else
             player.AddComponent<sequenzal3>();
-        GameObject doorButton = Box(Make("DoorButton", "porta", 0, 1, 3), true).gameObject;
+        GameObject doorButton = Box(Make("DoorButton", "porta", 0, 1, 3), true);
         doorButton.AddComponent<AudioSource>();
         doorButton.AddComponent<ButtonPorta>();
         for (int k = 1; k <= buttons; k++)
         {
-            GameObject button = Box(Make("Button" + k, "pulsante" + k, (k - (buttons + 1) / 2f) * 3, 1, 6), true).gameObject;
+            GameObject button = Box(Make("Button" + k, "pulsante" + k, (k - (buttons + 1) / 2f) * 3, 1, 6), true);
             button.AddComponent<AudioSource>();
             button.AddComponent<ButtonPress>();
         }
@@ -96,12 +96,12 @@ GameObject Make(string name, string tag, float x, float y, float z, Transform pa
     return made;
 }
 
-Collider Box(GameObject target, bool isTrigger, float x = 1, float y = 2, float z = 1)
+GameObject Box(GameObject target, bool isTrigger, float x = 1, float y = 2, float z = 1)
 {
     Collider box = target.AddComponent<Collider>();
     box.isTrigger = isTrigger;
     box.size = new Vector3(x, y, z);
-    return box;
+    return target;
 }
 
 /// <summary>The time and scene; in a level the player, the door, the sounds played and what is inactive.</summary>

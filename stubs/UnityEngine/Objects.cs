@@ -87,7 +87,7 @@ namespace UnityEngine
         public bool isTrigger;
         public Vector3 size = new Vector3(1, 1, 1);
 
-        internal float Gap(Collider other, int axis) =>
+        float Gap(Collider other, int axis) =>
             System.Math.Abs(transform.position[axis] - other.transform.position[axis]) - (size[axis] + other.size[axis]) / 2;
 
         internal bool Overlaps(Collider other) => Gap(other, 0) < 0 && Gap(other, 1) < 0 && Gap(other, 2) < 0;
