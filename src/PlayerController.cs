@@ -11,6 +11,7 @@ public class PlayerController : MonoBehaviour
     public bool terreno=true;
     float GroundDistance = 0.2f;   
     Vector2 input;
+    bool salto;
     float angle;
     public Transform groundChecker;
     Quaternion targetrotation;
@@ -32,6 +33,9 @@ public class PlayerController : MonoBehaviour
         // Ground test runs every frame. Triggers are ignored so that button volumes do not count
         // as floor.
         terreno = Physics.CheckSphere(groundChecker.position, GroundDistance, Ground, QueryTriggerInteraction.Ignore);
+        // The press is kept for the next physics step, as a frame may run no FixedUpdate.
+        if (Input.GetButtonDown("Jump"))
+            salto = true;
         GetInput();
         // Raw axes are only -1, 0 or 1, so this returns when no movement key is held, and the
         // player neither turns nor moves.
@@ -82,13 +86,14 @@ public class PlayerController : MonoBehaviour
 
     void FixedUpdate()
     {
-        if (Input.GetButtonDown("Jump") && terreno is true)
+        if (salto && terreno is true)
         {
             // Sets the velocity outright, so horizontal rigidbody speed is cleared on a jump.
             rb.velocity = new Vector3(0, 6, 0);
             terreno = false;
 
         }
+        salto = false;
     }
 
     void OnTriggerEnter(Collider other)

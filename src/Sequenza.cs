@@ -123,9 +123,8 @@ public partial class Sequenza : MonoBehaviour
         // Runs every physics step while the player stays in the trigger after all three presses.
         if (sequenza == 3 && other.gameObject.CompareTag("portatrigger"))
         {
-            // Pushes the door along the player's negative right axis, so the push follows the
-            // player's facing.
-            other.GetComponentInParent<Rigidbody>().AddForce(transform.right * -150000f); //se la sequenza è completa, si apre la porta
+            // Pushes the door along its trigger's negative right axis, whichever way the player faces.
+            other.GetComponentInParent<Rigidbody>().AddForce(other.transform.right * -150000f); //se la sequenza è completa, si apre la porta
         }
 
     }

@@ -140,8 +140,8 @@ public partial class sequenzal2 : MonoBehaviour
         // The door opens only after all four presses, while the player stays in the trigger.
         if (sequenza == 4 && other.gameObject.CompareTag("portatrigger"))
         {
-            // Pushes the door along the player's negative right axis every physics step.
-            other.GetComponentInParent<Rigidbody>().AddForce(transform.right * -150000f); //se la sequenza è completa, si apre la porta
+            // Pushes the door along its trigger's negative right axis every physics step.
+            other.GetComponentInParent<Rigidbody>().AddForce(other.transform.right * -150000f); //se la sequenza è completa, si apre la porta
         }
 
     }

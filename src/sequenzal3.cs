@@ -144,9 +144,9 @@ public partial class sequenzal3 : MonoBehaviour
         // The door opens only at 6, after all six presses in order.
         if (sequenza == 6 && other.gameObject.CompareTag("portatrigger"))
         {
-            // Pushes the door along the player's negative right axis every physics step while the
+            // Pushes the door along its trigger's negative right axis every physics step while the
             // player stays.
-            other.GetComponentInParent<Rigidbody>().AddForce(transform.right * -150000f); //se la sequenza è completa, si apre la porta
+            other.GetComponentInParent<Rigidbody>().AddForce(other.transform.right * -150000f); //se la sequenza è completa, si apre la porta
         }
 
     }

@@ -127,12 +127,14 @@ public class GameTests
         PlayerController controller = Player();
         Rigidbody body = controller.GetComponent<Rigidbody>();
         Engine.Frame();
-        Engine.Frame("space");
+        Engine.Frame(false, "space");
+        Engine.Frame();
         Assert.Equal(new Vector3(0, 6, 0), body.velocity);
         body.velocity = new Vector3(0, 0, 0);
         controller.groundChecker.localPosition = new Vector3(0, 1, 0);
         Engine.Frame();
         Engine.Frame("space");
+        Engine.Frame();
         Assert.Equal(new Vector3(0, 0, 0), body.velocity);
     }
 
@@ -187,8 +189,8 @@ public class GameTests
         player.rotation = Quaternion.Euler(0, 90, 0);
         Engine.Frame();
         Assert.Equal(0, errorSound.playCount);
-        Assert.Equal(0, door.velocity.x, 2);
-        Assert.Equal(3000, door.velocity.z, 0);
+        Assert.Equal(-3000, door.velocity.x, 0);
+        Assert.Equal(0, door.velocity.z, 2);
     }
 
     [Fact]

@@ -18,7 +18,10 @@ namespace UnityEngine
         /// One frame of Time.deltaTime with these keys held: Start, FixedUpdate, triggers, Update, the
         /// Invokes that are due, then a pending scene load.
         /// </summary>
-        public static void Frame(params string[] keys)
+        public static void Frame(params string[] keys) => Frame(true, keys);
+
+        /// <summary>The same frame; fixedStep false plays one on which no physics step falls: no FixedUpdate, no triggers.</summary>
+        public static void Frame(bool fixedStep, params string[] keys)
         {
             Input.last = Input.held;
             Input.held = new HashSet<string>(keys);
@@ -27,9 +30,12 @@ namespace UnityEngine
                 behaviour.started = true;
                 Send(behaviour, "Start");
             }
-            foreach (MonoBehaviour behaviour in Running())
-                Send(behaviour, "FixedUpdate");
-            Triggers();
+            if (fixedStep)
+            {
+                foreach (MonoBehaviour behaviour in Running())
+                    Send(behaviour, "FixedUpdate");
+                Triggers();
+            }
             foreach (MonoBehaviour behaviour in Running())
                 Send(behaviour, "Update");
             for (var due = Due(); due.Count > 0; due = Due())
