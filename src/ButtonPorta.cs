@@ -2,7 +2,7 @@ using UnityEngine;
 
 public partial class ButtonPorta : MonoBehaviour
 {
-    int i;
+    int ingressi;
     /// <summary>
     /// Runs once and keeps nothing, because the local AudioSource is dropped when Start returns.
     /// </summary>
@@ -18,12 +18,12 @@ public partial class ButtonPorta : MonoBehaviour
             AudioSource audio = GetComponent<AudioSource>();
             // Only the player's second entry schedules this object to switch off after 7 seconds.
             // Every entry plays the sound.
-            if (i==1)
+            if (ingressi==1)
             {
                 audio.Play();
-                Invoke("metodo", 7f);
+                Invoke("Disattiva", 7f);
             }
-            i = i + 1;
+            ingressi = ingressi + 1;
             audio.Play();
 
         }
@@ -31,7 +31,7 @@ public partial class ButtonPorta : MonoBehaviour
     /// <summary>
     /// Called by name through Invoke, so renaming it means changing the string too.
     /// </summary>
-    void metodo()
+    void Disattiva()
     {
         this.gameObject.SetActive(false);
     }
