@@ -6,7 +6,7 @@ public partial class Sequenza : MonoBehaviour
     PlayerController scripting;
     int errori;
     bool Pulsante;
-    int i;
+    int attivazioni;
     int sequenza;
     // Start is called before the first frame update
     void Start()
@@ -45,11 +45,11 @@ public partial class Sequenza : MonoBehaviour
     private void OnTriggerEnter(Collider other)
     {
 
-        // Touching the door button enables the sequence buttons. i counts these activations.
+        // Touching the door button enables the sequence buttons. attivazioni counts them.
         if (other.gameObject.CompareTag("porta") && Pulsante == false) //se il player tocca il pulsante della porta...
         {
             Pulsante = true; //pulsante diventa true, quindi si aprono le porte
-            i++;
+            attivazioni++;
 
         }
 
@@ -71,7 +71,7 @@ public partial class Sequenza : MonoBehaviour
                 sequenza = 0;
                 // Only before the second activation does a mistake require touching the door
                 // button again.
-                if (i<2)
+                if (attivazioni<2)
                 {
                     Pulsante = false;
                 }
@@ -91,7 +91,7 @@ public partial class Sequenza : MonoBehaviour
                 audio.Play();
                 errori = errori + 1;
                 sequenza = 0;
-                if (i < 2)
+                if (attivazioni < 2)
                 {
                     Pulsante = false;
                 }
@@ -110,7 +110,7 @@ public partial class Sequenza : MonoBehaviour
                 audio.Play();
                 errori = errori + 1;
                 sequenza = 0;
-                if (i < 2)
+                if (attivazioni < 2)
                 {
                     Pulsante = false;
                 }

@@ -6,7 +6,7 @@ public partial class sequenzal2 : MonoBehaviour
     PlayerController scripting;
     int errori;
     bool Pulsante;
-    int i;
+    int attivazioni;
     int sequenza;
     // Start is called before the first frame update
     void Start()
@@ -46,11 +46,11 @@ public partial class sequenzal2 : MonoBehaviour
     private void OnTriggerEnter(Collider other)
     {
 
-        // Touching the door button enables the sequence buttons. i counts these activations.
+        // Touching the door button enables the sequence buttons. attivazioni counts them.
         if (other.gameObject.CompareTag("porta") && Pulsante == false) //se il player tocca il pulsante della porta...
         {
             Pulsante = true; //pulsante diventa true, quindi si aprono le porte
-            i++;
+            attivazioni++;
 
         }
 
@@ -72,7 +72,7 @@ public partial class sequenzal2 : MonoBehaviour
                 sequenza = 0;
                 // Only before the second activation does a mistake require touching the door
                 // button again.
-                if (i < 2)
+                if (attivazioni < 2)
                 {
                     Pulsante = false;
                 }
@@ -91,7 +91,7 @@ public partial class sequenzal2 : MonoBehaviour
                 audio.Play();
                 errori = errori + 1;
                 sequenza = 0;
-                if (i < 2)
+                if (attivazioni < 2)
                 {
                     Pulsante = false;
                 }
@@ -109,7 +109,7 @@ public partial class sequenzal2 : MonoBehaviour
                 audio.Play();
                 errori = errori + 1;
                 sequenza = 0;
-                if (i < 2)
+                if (attivazioni < 2)
                 {
                     Pulsante = false;
                 }
@@ -127,7 +127,7 @@ public partial class sequenzal2 : MonoBehaviour
                 audio.Play();
                 errori = errori + 1;
                 sequenza = 0;
-                if (i < 2)
+                if (attivazioni < 2)
                 {
                     Pulsante = false;
                 }

@@ -6,7 +6,7 @@ public partial class sequenzal3 : MonoBehaviour
     PlayerController scripting;
     int errori;
     bool Pulsante;
-    int i;
+    int attivazioni;
     int sequenza;
     // Start is called before the first frame update
     void Start()
@@ -48,11 +48,11 @@ public partial class sequenzal3 : MonoBehaviour
     private void OnTriggerEnter(Collider other)
     {
 
-        // Touching the door button enables the sequence buttons. i counts these activations.
+        // Touching the door button enables the sequence buttons. attivazioni counts them.
         if (other.gameObject.CompareTag("porta") && Pulsante == false) //se il player tocca il pulsante della porta...
         {
             Pulsante = true; //pulsante diventa true, quindi si aprono le porte
-            i++;
+            attivazioni++;
         }
 
         if (other.gameObject.CompareTag("pulsante1") && Pulsante == true) //se il player pigia il primo pulsante della sequenza del livello...
@@ -71,7 +71,7 @@ public partial class sequenzal3 : MonoBehaviour
                 sequenza = 0;
                 // Only before the second activation does a mistake require touching the door
                 // button again.
-                if (i < 2)
+                if (attivazioni < 2)
                 {
                     Pulsante = false;
                 }
@@ -92,7 +92,7 @@ public partial class sequenzal3 : MonoBehaviour
                 audio.Play();
                 errori = errori + 1;
                 sequenza = 0;
-                if (i < 2)
+                if (attivazioni < 2)
                 {
                     Pulsante = false;
                 }
@@ -113,7 +113,7 @@ public partial class sequenzal3 : MonoBehaviour
                 audio.Play();
                 errori = errori + 1;
                 sequenza = 0;
-                if (i < 2)
+                if (attivazioni < 2)
                 {
                     Pulsante = false;
                 }
@@ -132,7 +132,7 @@ public partial class sequenzal3 : MonoBehaviour
                 audio.Play();
                 errori = errori + 1;
                 sequenza = 0;
-                if (i < 2)
+                if (attivazioni < 2)
                 {
                     Pulsante = false;
                 }
