@@ -3,12 +3,8 @@ using UnityEngine;
 public partial class ButtonPorta : MonoBehaviour
 {
     int ingressi;
-    /// <summary>
-    /// Runs once and keeps nothing, because the local AudioSource is dropped when Start returns.
-    /// </summary>
     void Start()
     {
-        AudioSource audio=GetComponent<AudioSource>();
     }
 
     private void OnTriggerEnter(Collider other)

@@ -4,7 +4,6 @@ public class ButtonPress : MonoBehaviour
 {
     void Start()
     {
-        AudioSource audio = GetComponent<AudioSource>();
     }
 
     /// <summary>
