@@ -86,7 +86,7 @@ public class PlayerController : MonoBehaviour
 
     void FixedUpdate()
     {
-        if (salto && terreno is true)
+        if (salto && terreno)
         {
             // Sets the velocity outright, so horizontal rigidbody speed is cleared on a jump.
             rb.velocity = new Vector3(0, 6, 0);
