@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public partial class ButtonPorta : MonoBehaviour
+public class ButtonPorta : MonoBehaviour
 {
     int ingressi;
     void Start()

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public partial class Sequenza : MonoBehaviour
+public class Sequenza : MonoBehaviour
 {
     PlayerController scripting;
     int errori;

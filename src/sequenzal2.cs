@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public partial class sequenzal2 : MonoBehaviour
+public class sequenzal2 : MonoBehaviour
 {
     PlayerController scripting;
     int errori;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public partial class sequenzal3 : MonoBehaviour
+public class sequenzal3 : MonoBehaviour
 {
     PlayerController scripting;
     int errori;
